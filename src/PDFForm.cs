@@ -312,12 +312,14 @@ namespace pdfcutter
             Document sourceDocument = null;
             PdfCopy pdfCopyProvider = null;
             PdfImportedPage importedPage = null;
+            FileStream outputStream = null;
 
             try
             {
                 pdfReader = new PdfReader(sourcePdfPath);
                 sourceDocument = new Document(pdfReader.GetPageSizeWithRotation(startPage));
-                pdfCopyProvider = new PdfCopy(sourceDocument, new FileStream(outputPdfPath, FileMode.Create));
+                outputStream = new FileStream(outputPdfPath, FileMode.Create);
+                pdfCopyProvider = new PdfCopy(sourceDocument, outputStream);
                 sourceDocument.Open();
 
                 for (int i = startPage; i <= endPage; i++)
@@ -364,6 +366,10 @@ namespace pdfcutter
                 MessageBox.Show("Failed to cut PDF file. " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
+            finally
+            {
+                CloseFiles(pdfReader, sourceDocument, outputStream);
+            }
         }
 
         /// <summary>
@@ -375,6 +381,7 @@ namespace pdfcutter
             Document sourceDocument = null;
             PdfCopy pdfCopyProvider = null;
             PdfImportedPage importedPage = null;
+            FileStream outputStream = null;
 
             // Checking before anything is opened means no file is created for pages after a stop.
             if (!stopButton.Enabled)
@@ -385,7 +392,8 @@ namespace pdfcutter
             {
                 pdfReader = new PdfReader(sourcePdfPath);
                 sourceDocument = new Document(pdfReader.GetPageSizeWithRotation(pageNumber));
-                pdfCopyProvider = new PdfCopy(sourceDocument, new FileStream(outputPdfPath, FileMode.Create));
+                outputStream = new FileStream(outputPdfPath, FileMode.Create);
+                pdfCopyProvider = new PdfCopy(sourceDocument, outputStream);
                 sourceDocument.Open();
 
                 try
@@ -417,6 +425,10 @@ namespace pdfcutter
                 MessageBox.Show("Failed to cut PDF file. " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
+            finally
+            {
+                CloseFiles(pdfReader, sourceDocument, outputStream);
+            }
         }
 
         /// <summary>
@@ -430,12 +442,14 @@ namespace pdfcutter
             Document sourceDocument = null;
             PdfCopy pdfCopyProvider = null;
             PdfImportedPage importedPage = null;
+            FileStream outputStream = null;
 
             try
             {
                 pdfReader = new PdfReader(sourcePdfPath);
                 sourceDocument = new Document(pdfReader.GetPageSizeWithRotation(extractThesePages[0]));
-                pdfCopyProvider = new PdfCopy(sourceDocument, new FileStream(outputPdfPath, FileMode.Create));
+                outputStream = new FileStream(outputPdfPath, FileMode.Create);
+                pdfCopyProvider = new PdfCopy(sourceDocument, outputStream);
                 sourceDocument.Open();
 
                 int n = 0;
@@ -474,6 +488,36 @@ namespace pdfcutter
             {
                 MessageBox.Show("Failed to cut PDF file. " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
+            }
+            finally
+            {
+                CloseFiles(pdfReader, sourceDocument, outputStream);
+            }
+        }
+
+        /// <summary>
+        /// Closes what an extraction opened, also after a stop or a failure. Closing the document
+        /// writes the pages copied so far; if that fails, the output stream is still closed.
+        /// </summary>
+        private void CloseFiles(PdfReader pdfReader, Document sourceDocument, FileStream outputStream)
+        {
+            try
+            {
+                if (sourceDocument != null && sourceDocument.IsOpen())
+                {
+                    sourceDocument.Close();
+                }
+            }
+            catch
+            {
+            }
+            if (pdfReader != null)
+            {
+                pdfReader.Close();
+            }
+            if (outputStream != null)
+            {
+                outputStream.Close();
             }
         }
 

@@ -300,6 +300,18 @@ namespace PdfCutter.Tests
             Assert.Equal(new[] { "Do you want to stop cutting?" }, Run("cutButton_Click", stop, DialogResult.Yes));
             Assert.InRange(written, 1, 11);
             Assert.Equal(written, Directory.GetFiles(folder, "doc - *").Length);
+
+            // A stopped cut into one file closes it, with the pages copied before the stop.
+            Open(MakePdf("long.pdf", 400));
+            Control<TextBox>("multipleTextBox").Text = string.Join(" ", Enumerable.Range(1, 400));
+            foreach (string mode in new[] { "rangeRadioButton", "multipleRadioButton" })
+            {
+                Control<RadioButton>(mode).Checked = true;
+                string output = Control<TextBox>("outputTextBox").Text;
+                Assert.Equal(new[] { "Do you want to stop cutting?" }, Run("cutButton_Click", stop, DialogResult.Yes));
+                Assert.InRange(Pages(output).Length, 1, 399);
+                File.Delete(output);
+            }
         }
 
         [Fact]
