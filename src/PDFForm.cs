@@ -292,6 +292,7 @@ namespace pdfcutter
             {
                 PdfReader pdfReader = new PdfReader(openFileDialog.FileName);
                 NumberOfPages = pdfReader.NumberOfPages;
+                pdfReader.Close();
 
                 return true;
             }
