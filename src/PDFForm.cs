@@ -540,8 +540,16 @@ namespace pdfcutter
             if (rangeRadioButton.Checked || multipleRadioButton.Checked)
             {
                 // The extension check ignores case, and a bare ".pdf" with no file name is
-                // rejected.
-                if (Path.GetExtension(outputTextBox.Text).ToLower() != ".pdf" || string.IsNullOrEmpty(Path.GetFileNameWithoutExtension(outputTextBox.Text)))
+                // rejected, as is a name with characters that are invalid in paths.
+                string extension = "";
+                try
+                {
+                    extension = Path.GetExtension(outputTextBox.Text).ToLower();
+                }
+                catch (ArgumentException)
+                {
+                }
+                if (extension != ".pdf" || string.IsNullOrEmpty(Path.GetFileNameWithoutExtension(outputTextBox.Text)))
                 {
                     MessageBox.Show("Please input a valid output PDF file name.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
