@@ -310,7 +310,7 @@ namespace pdfcutter
         private bool ExtractPages(string sourcePdfPath, string outputPdfPath, int startPage, int endPage)
         {
             PdfReader pdfReader = null;
-            Document sourceDocument = null;
+            Document outputDocument = null;
             PdfCopy pdfCopyProvider = null;
             PdfImportedPage importedPage = null;
             FileStream outputStream = null;
@@ -318,10 +318,10 @@ namespace pdfcutter
             try
             {
                 pdfReader = new PdfReader(sourcePdfPath);
-                sourceDocument = new Document(pdfReader.GetPageSizeWithRotation(startPage));
+                outputDocument = new Document(pdfReader.GetPageSizeWithRotation(startPage));
                 outputStream = new FileStream(outputPdfPath, FileMode.Create);
-                pdfCopyProvider = new PdfCopy(sourceDocument, outputStream);
-                sourceDocument.Open();
+                pdfCopyProvider = new PdfCopy(outputDocument, outputStream);
+                outputDocument.Open();
 
                 for (int i = startPage; i <= endPage; i++)
                 {
@@ -357,7 +357,7 @@ namespace pdfcutter
                     pdfCopyProvider.AddPage(importedPage);
                 }
 
-                sourceDocument.Close();
+                outputDocument.Close();
                 pdfReader.Close();
 
                 return true;
@@ -369,7 +369,7 @@ namespace pdfcutter
             }
             finally
             {
-                CloseFiles(pdfReader, sourceDocument, outputStream);
+                CloseFiles(pdfReader, outputDocument, outputStream);
             }
         }
 
@@ -379,7 +379,7 @@ namespace pdfcutter
         public bool ExtractPage(string sourcePdfPath, string outputPdfPath, int pageNumber)
         {
             PdfReader pdfReader = null;
-            Document sourceDocument = null;
+            Document outputDocument = null;
             PdfCopy pdfCopyProvider = null;
             PdfImportedPage importedPage = null;
             FileStream outputStream = null;
@@ -392,10 +392,10 @@ namespace pdfcutter
             try
             {
                 pdfReader = new PdfReader(sourcePdfPath);
-                sourceDocument = new Document(pdfReader.GetPageSizeWithRotation(pageNumber));
+                outputDocument = new Document(pdfReader.GetPageSizeWithRotation(pageNumber));
                 outputStream = new FileStream(outputPdfPath, FileMode.Create);
-                pdfCopyProvider = new PdfCopy(sourceDocument, outputStream);
-                sourceDocument.Open();
+                pdfCopyProvider = new PdfCopy(outputDocument, outputStream);
+                outputDocument.Open();
 
                 try
                 {
@@ -416,7 +416,7 @@ namespace pdfcutter
                 importedPage = pdfCopyProvider.GetImportedPage(pdfReader, pageNumber);
                 pdfCopyProvider.AddPage(importedPage);
 
-                sourceDocument.Close();
+                outputDocument.Close();
                 pdfReader.Close();
 
                 return true;
@@ -428,7 +428,7 @@ namespace pdfcutter
             }
             finally
             {
-                CloseFiles(pdfReader, sourceDocument, outputStream);
+                CloseFiles(pdfReader, outputDocument, outputStream);
             }
         }
 
@@ -440,7 +440,7 @@ namespace pdfcutter
         public bool ExtractPages(string sourcePdfPath, string outputPdfPath, int[] extractThesePages)
         {
             PdfReader pdfReader = null;
-            Document sourceDocument = null;
+            Document outputDocument = null;
             PdfCopy pdfCopyProvider = null;
             PdfImportedPage importedPage = null;
             FileStream outputStream = null;
@@ -448,10 +448,10 @@ namespace pdfcutter
             try
             {
                 pdfReader = new PdfReader(sourcePdfPath);
-                sourceDocument = new Document(pdfReader.GetPageSizeWithRotation(extractThesePages[0]));
+                outputDocument = new Document(pdfReader.GetPageSizeWithRotation(extractThesePages[0]));
                 outputStream = new FileStream(outputPdfPath, FileMode.Create);
-                pdfCopyProvider = new PdfCopy(sourceDocument, outputStream);
-                sourceDocument.Open();
+                pdfCopyProvider = new PdfCopy(outputDocument, outputStream);
+                outputDocument.Open();
 
                 int n = 0;
                 foreach (int i in extractThesePages)
@@ -480,7 +480,7 @@ namespace pdfcutter
                     pdfCopyProvider.AddPage(importedPage);
                 }
 
-                sourceDocument.Close();
+                outputDocument.Close();
                 pdfReader.Close();
 
                 return true;
@@ -492,7 +492,7 @@ namespace pdfcutter
             }
             finally
             {
-                CloseFiles(pdfReader, sourceDocument, outputStream);
+                CloseFiles(pdfReader, outputDocument, outputStream);
             }
         }
 
@@ -500,13 +500,13 @@ namespace pdfcutter
         /// Closes what an extraction opened, also after a stop or a failure. Closing the document
         /// writes the pages copied so far; if that fails, the output stream is still closed.
         /// </summary>
-        private void CloseFiles(PdfReader pdfReader, Document sourceDocument, FileStream outputStream)
+        private void CloseFiles(PdfReader pdfReader, Document outputDocument, FileStream outputStream)
         {
             try
             {
-                if (sourceDocument != null && sourceDocument.IsOpen())
+                if (outputDocument != null && outputDocument.IsOpen())
                 {
-                    sourceDocument.Close();
+                    outputDocument.Close();
                 }
             }
             catch
