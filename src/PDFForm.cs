@@ -338,7 +338,7 @@ namespace pdfcutter
                     {
                         // The cast to double comes before the division, so it is not integer
                         // division. For example, start 3, end 7 and i = 5 give 3 / 5 * 100 = 60.
-                        int iValue = (int)Math.Round(((double)(i - startPage + 1)) / ((endPage - startPage + 1)) * 100);
+                        int iValue = (int)Math.Round((double)(i - startPage + 1) / (endPage - startPage + 1) * 100);
                         if (progressBar.Value != iValue && iValue >= progressBar.Minimum && iValue <= progressBar.Maximum)
                         {
                             progressBar.Value = iValue;
@@ -401,7 +401,7 @@ namespace pdfcutter
                 {
                     // Progress is relative to endNumericUpDown.Maximum, which holds the page count
                     // after a file is loaded. For example, page 3 of 12 gives 25.
-                    int iValue = (int)Math.Round(((double)(pageNumber)) / (((double)(endNumericUpDown.Maximum))) * 100);
+                    int iValue = (int)Math.Round(pageNumber / (double)endNumericUpDown.Maximum * 100);
                     if (progressBar.Value != iValue && iValue >= progressBar.Minimum && iValue <= progressBar.Maximum)
                     {
                         progressBar.Value = iValue;
@@ -464,7 +464,7 @@ namespace pdfcutter
                     {
                         n++;
                         // For example, the 2nd of 4 pages gives 50.
-                        int iValue = (int)Math.Round(((double)(n)) / ((extractThesePages.Length)) * 100);
+                        int iValue = (int)Math.Round((double)n / extractThesePages.Length * 100);
                         if (progressBar.Value != iValue && iValue >= progressBar.Minimum && iValue <= progressBar.Maximum)
                         {
                             progressBar.Value = iValue;
